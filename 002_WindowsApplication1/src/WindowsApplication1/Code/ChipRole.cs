@@ -1,0 +1,32 @@
+namespace WindowsApplication1.Code
+{
+    public enum ChipRole
+    {
+        Empty,
+        Next,
+        Rock,
+        Metal,
+        Plus,
+        Cross,
+        Star,
+        Rockbreak,
+        Fire,
+        Ice,
+        Grass,
+        Arrow,
+        Warp,
+        Change,
+        Vacuum,
+        Burn,
+        Giga,
+        Beam,
+        Freeze,
+        Time,
+        Phone,
+        Mouse,
+        Hane,
+        Card,
+        Air,
+        Matsu
+    }
+}

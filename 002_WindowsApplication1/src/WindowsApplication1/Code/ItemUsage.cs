@@ -1,0 +1,9 @@
+namespace WindowsApplication1.Code
+{
+    public enum ItemUsage
+    {
+        Unable, 
+        Mine,
+        Around
+    }
+}
