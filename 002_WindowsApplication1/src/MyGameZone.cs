@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using WindowsApplication1.Code;
 using System.ComponentModel;
+using AppInfo = WindowsApplication2.AppInfo;
 
 namespace WindowsApplication1
 {
