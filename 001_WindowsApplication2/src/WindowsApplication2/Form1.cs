@@ -34,6 +34,8 @@ namespace WindowsApplication2
         {
             this.gameZone = new WindowsApplication1.MyGameZone();
             this.newGameButton = new System.Windows.Forms.Button();
+            this.itemList = new System.Windows.Forms.ListBox();
+            this.itemIntroLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // gameZone
@@ -53,11 +55,31 @@ namespace WindowsApplication2
             this.newGameButton.UseVisualStyleBackColor = true;
             this.newGameButton.Click += new System.EventHandler(this.newGameButton_Click);
             // 
+            // itemList
+            // 
+            this.itemList.FormattingEnabled = true;
+            this.itemList.ItemHeight = 12;
+            this.itemList.Location = new System.Drawing.Point(12, 224);
+            this.itemList.Name = "itemList";
+            this.itemList.Size = new System.Drawing.Size(150, 100);
+            this.itemList.TabIndex = 2;
+            this.itemList.SelectedIndexChanged += new System.EventHandler(this.itemList_SelectedIndexChanged);
+            this.itemList.Format += new System.Windows.Forms.ListControlConvertEventHandler(this.itemList_Format);
+            // 
+            // itemIntroLabel
+            // 
+            this.itemIntroLabel.Location = new System.Drawing.Point(170, 224);
+            this.itemIntroLabel.Name = "itemIntroLabel";
+            this.itemIntroLabel.Size = new System.Drawing.Size(200, 100);
+            this.itemIntroLabel.TabIndex = 3;
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(560, 430);
+            this.Controls.Add(this.itemIntroLabel);
+            this.Controls.Add(this.itemList);
             this.Controls.Add(this.newGameButton);
             this.Controls.Add(this.gameZone);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -71,12 +93,35 @@ namespace WindowsApplication2
 
         private WindowsApplication1.MyGameZone gameZone;
         private System.Windows.Forms.Button newGameButton;
+        private System.Windows.Forms.ListBox itemList;
+        private System.Windows.Forms.Label itemIntroLabel;
+
+        private Button[,] pad;          //道具を使う方向のボタン（中央は自分に使う）
 
 
         public Form1()
         {
             InitializeComponent();
             this.Text = AppInfo.Title;
+
+            string[] padText = { "↖", "↑", "↗", "←", "使う", "→", "↙", "↓", "↘" };
+            pad = new Button[3, 3];
+            for (int y = 0; y < 3; y++)
+            {
+                for (int x = 0; x < 3; x++)
+                {
+                    pad[x, y] = new Button();
+                    pad[x, y].Parent = this;
+                    pad[x, y].Name = "pad" + x + y;
+                    pad[x, y].Text = padText[y * 3 + x];
+                    pad[x, y].Tag = new Point(x - 1, y - 1);
+                    pad[x, y].Size = new Size(45, 30);
+                    pad[x, y].Location = new Point(itemIntroLabel.Right + 10 + 45 * x, itemIntroLabel.Top + 30 * y);
+                    pad[x, y].Click += new EventHandler(pad_Click);
+                }
+            }
+            itemList_SelectedIndexChanged(itemList, EventArgs.Empty);
+            gameZone.itemGet += new WindowsApplication1.MyGameZone.ItemGetEventHandler(gameZone_itemGet);
         }
 
 
@@ -121,7 +166,62 @@ namespace WindowsApplication2
 
         private void newGameButton_Click(object sender, EventArgs e)
         {
+            itemList.Items.Clear();
+            itemList_SelectedIndexChanged(itemList, EventArgs.Empty);
             gameZone.startNewStage(loadMap(), Environment.TickCount);
+        }
+
+
+        /// <summary>
+        /// 拾った道具を持ち物に加える
+        /// </summary>
+        private void gameZone_itemGet(WindowsApplication1.Code.ChipRole role)
+        {
+            itemList.Items.Add(role);
+        }
+
+        private void itemList_Format(object sender, ListControlConvertEventArgs e)
+        {
+            e.Value = Chip.getItemName((WindowsApplication1.Code.ChipRole)e.ListItem);
+        }
+
+        /// <summary>
+        /// 選んだ道具の説明を出し、その使い方に合うボタンだけを押せるようにする
+        /// </summary>
+        private void itemList_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ItemUsage usage = ItemUsage.Unable;
+            itemIntroLabel.Text = "";
+            if (itemList.SelectedIndex >= 0)
+            {
+                WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)itemList.SelectedItem;
+                usage = Chip.getItemUsage(role);
+                itemIntroLabel.Text = Chip.getItemIntro(role);
+            }
+            for (int y = 0; y < 3; y++)
+            {
+                for (int x = 0; x < 3; x++)
+                {
+                    pad[x, y].Enabled = (x == 1 && y == 1) ? usage == ItemUsage.Mine : usage == ItemUsage.Around;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 選んだ道具をボタンの方向へ使い、持ち物から外す
+        /// </summary>
+        private void pad_Click(object sender, EventArgs e)
+        {
+            int index = itemList.SelectedIndex;
+            if (index < 0 || !gameZone.NowPlay)
+            {
+                return;
+            }
+            WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)itemList.Items[index];
+            Point d = (Point)((Button)sender).Tag;
+            itemList.Items.RemoveAt(index);
+            itemList_SelectedIndexChanged(itemList, EventArgs.Empty);
+            gameZone.playing(role, d.X, d.Y);
         }
     }
 }
