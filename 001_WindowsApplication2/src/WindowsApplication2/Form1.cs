@@ -36,6 +36,10 @@ namespace WindowsApplication2
             this.newGameButton = new System.Windows.Forms.Button();
             this.itemList = new System.Windows.Forms.ListBox();
             this.itemIntroLabel = new System.Windows.Forms.Label();
+            this.giveUpButton = new System.Windows.Forms.Button();
+            this.safeAlertCheck = new System.Windows.Forms.CheckBox();
+            this.copyButton = new System.Windows.Forms.Button();
+            this.historyList = new System.Windows.Forms.ListBox();
             this.SuspendLayout();
             // 
             // gameZone
@@ -73,11 +77,57 @@ namespace WindowsApplication2
             this.itemIntroLabel.Size = new System.Drawing.Size(200, 100);
             this.itemIntroLabel.TabIndex = 3;
             // 
+            // giveUpButton
+            // 
+            this.giveUpButton.Enabled = false;
+            this.giveUpButton.Location = new System.Drawing.Point(330, 41);
+            this.giveUpButton.Name = "giveUpButton";
+            this.giveUpButton.Size = new System.Drawing.Size(130, 23);
+            this.giveUpButton.TabIndex = 4;
+            this.giveUpButton.Text = "あきらめる";
+            this.giveUpButton.UseVisualStyleBackColor = true;
+            this.giveUpButton.Click += new System.EventHandler(this.giveUpButton_Click);
+            // 
+            // safeAlertCheck
+            // 
+            this.safeAlertCheck.Checked = true;
+            this.safeAlertCheck.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.safeAlertCheck.Location = new System.Drawing.Point(330, 70);
+            this.safeAlertCheck.Name = "safeAlertCheck";
+            this.safeAlertCheck.Size = new System.Drawing.Size(200, 20);
+            this.safeAlertCheck.TabIndex = 5;
+            this.safeAlertCheck.Text = "危険な場所で警告する";
+            this.safeAlertCheck.UseVisualStyleBackColor = true;
+            this.safeAlertCheck.CheckedChanged += new System.EventHandler(this.safeAlertCheck_CheckedChanged);
+            // 
+            // copyButton
+            // 
+            this.copyButton.Location = new System.Drawing.Point(330, 96);
+            this.copyButton.Name = "copyButton";
+            this.copyButton.Size = new System.Drawing.Size(130, 23);
+            this.copyButton.TabIndex = 6;
+            this.copyButton.Text = "フィールドをコピー";
+            this.copyButton.UseVisualStyleBackColor = true;
+            this.copyButton.Click += new System.EventHandler(this.copyButton_Click);
+            // 
+            // historyList
+            // 
+            this.historyList.FormattingEnabled = true;
+            this.historyList.ItemHeight = 12;
+            this.historyList.Location = new System.Drawing.Point(12, 332);
+            this.historyList.Name = "historyList";
+            this.historyList.Size = new System.Drawing.Size(536, 88);
+            this.historyList.TabIndex = 7;
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(560, 430);
+            this.Controls.Add(this.historyList);
+            this.Controls.Add(this.copyButton);
+            this.Controls.Add(this.safeAlertCheck);
+            this.Controls.Add(this.giveUpButton);
             this.Controls.Add(this.itemIntroLabel);
             this.Controls.Add(this.itemList);
             this.Controls.Add(this.newGameButton);
@@ -95,6 +145,10 @@ namespace WindowsApplication2
         private System.Windows.Forms.Button newGameButton;
         private System.Windows.Forms.ListBox itemList;
         private System.Windows.Forms.Label itemIntroLabel;
+        private System.Windows.Forms.Button giveUpButton;
+        private System.Windows.Forms.CheckBox safeAlertCheck;
+        private System.Windows.Forms.Button copyButton;
+        private System.Windows.Forms.ListBox historyList;
 
         private Button[,] pad;          //道具を使う方向のボタン（中央は自分に使う）
 
@@ -122,6 +176,8 @@ namespace WindowsApplication2
             }
             itemList_SelectedIndexChanged(itemList, EventArgs.Empty);
             gameZone.itemGet += new WindowsApplication1.MyGameZone.ItemGetEventHandler(gameZone_itemGet);
+            gameZone.history += new WindowsApplication1.MyGameZone.HistoryEventHandler(gameZone_history);
+            gameZone.game += new WindowsApplication1.MyGameZone.GameEventHandler(gameZone_game);
         }
 
 
@@ -222,6 +278,39 @@ namespace WindowsApplication2
             itemList.Items.RemoveAt(index);
             itemList_SelectedIndexChanged(itemList, EventArgs.Empty);
             gameZone.playing(role, d.X, d.Y);
+        }
+
+
+        /// <summary>
+        /// 冒険の出来事を履歴に加え、最新の行を見せる
+        /// </summary>
+        private void gameZone_history(WindowsApplication1.History h)
+        {
+            historyList.Items.Add(h.floor + "階 " + h.text);
+            historyList.TopIndex = historyList.Items.Count - 1;
+        }
+
+        /// <summary>
+        /// あきらめるのはゲーム中だけ（giveUp は入力を待つので、ゲーム外では戻らない）
+        /// </summary>
+        private void gameZone_game(string text)
+        {
+            giveUpButton.Enabled = (text == "start");
+        }
+
+        private void giveUpButton_Click(object sender, EventArgs e)
+        {
+            gameZone.giveUp();
+        }
+
+        private void safeAlertCheck_CheckedChanged(object sender, EventArgs e)
+        {
+            gameZone.SafeAlert = safeAlertCheck.Checked;
+        }
+
+        private void copyButton_Click(object sender, EventArgs e)
+        {
+            Clipboard.SetText(gameZone.outputField());
         }
     }
 }
