@@ -268,11 +268,11 @@ namespace WindowsApplication2
         /// </summary>
         private void pad_Click(object sender, EventArgs e)
         {
-            int index = itemList.SelectedIndex;
-            if (index < 0 || !gameZone.NowPlay)
+            if (!gameZone.NowPlay)
             {
                 return;
             }
+            int index = itemList.SelectedIndex;
             WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)itemList.Items[index];
             Point d = (Point)((Button)sender).Tag;
             itemList.Items.RemoveAt(index);
