@@ -95,7 +95,7 @@ namespace WindowsApplication1
                 {
                     field[x, y] = new ExButton(x, y);
                     field[x, y].Parent = this;
-                    field[x, y].Text = "　";
+                    field[x, y].Text = mapRule.defaultEmptyFace;
                     field[x, y].Font = new Font("ＭＳ ゴシック", 9);
                     field[x, y].FlatStyle = FlatStyle.Flat;
                     field[x, y].FlatAppearance.BorderSize = 0;
@@ -186,7 +186,7 @@ namespace WindowsApplication1
             if (field[youX, youY].Chip.Role != ChipRole.Empty)
             {
                 //主人公の位置のマスは空にする
-                field[youX, youY].Chip = new Chip("　", ChipRole.Empty, "何もない");
+                field[youX, youY].Chip = new Chip(mapRule.defaultEmptyFace, ChipRole.Empty, mapRule.defaultIntroduction);
             }
             showPlayer();
             changeButtonColor(rule.getColor(nowFloor));
@@ -198,8 +198,8 @@ namespace WindowsApplication1
         /// </summary>
         private void showPlayer()
         {
-            field[youX, youY].Text = "俺";
-            tooltip.SetToolTip(field[youX, youY], "俺だよ、俺");
+            field[youX, youY].Text = mapRule.playerFace;
+            tooltip.SetToolTip(field[youX, youY], mapRule.playerIntroduction);
         }
 
 
@@ -913,7 +913,7 @@ namespace WindowsApplication1
         /// <param name="y"></param>
         private void clearChip(int x, int y)
         {
-            field[x, y].Chip = new Chip("　", ChipRole.Empty, "何もない");
+            field[x, y].Chip = new Chip(mapRule.defaultEmptyFace, ChipRole.Empty, mapRule.defaultIntroduction);
             tooltip.SetToolTip(field[x, y], field[x, y].Chip.Intro);
         }
 

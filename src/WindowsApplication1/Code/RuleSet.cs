@@ -10,7 +10,7 @@ namespace WindowsApplication1.Code
         /// <summary>
         /// 空白要素のデフォルトの顔文字
         /// </summary>
-        public const string defaultEnptyFace = "　";
+        public const string defaultEmptyFace = "　";
         /// <summary>
         /// 空白要素のデフォルトの説明文
         /// </summary>
@@ -107,7 +107,7 @@ namespace WindowsApplication1.Code
                 }
             }
             //空白を返す
-            return new Chip(mapRule.defaultEnptyFace, ChipRole.Empty, mapRule.defaultIntroduction);
+            return new Chip(mapRule.defaultEmptyFace, ChipRole.Empty, mapRule.defaultIntroduction);
         }
         /// <summary>
         /// フロアの表示色を返す
@@ -182,9 +182,9 @@ namespace WindowsApplication1.Code
                     + this.freqLast * (nowFloor - this.beginFloor))
                     / (this.endFloor - this.beginFloor);
             }
-            if (result > 100000)
+            if (result > MyGameZone.freq_max)
             {
-                result = 100000;
+                result = MyGameZone.freq_max;
             }
             else if (result < 0)
             {
