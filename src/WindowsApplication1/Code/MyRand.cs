@@ -22,12 +22,10 @@ namespace WindowsApplication1.Code
         public int rand(int range)
         {
             int r;
-            int x;
             do
             {
-                x = rand();
-                r = x;
-            } while (x >= MyRand.MAX - (MyRand.MAX % range));
+                r = rand();
+            } while (r >= MyRand.MAX - (MyRand.MAX % range));
             return r % range;
         }
     }
