@@ -47,20 +47,20 @@ namespace WindowsApplication1.Code
             this.posx = posx;
             this.posy = posy;
             changeValue(ref posx, ref posy, to);
-            int cpc = System.Math.Abs(posx - youx);
-            int cpe = System.Math.Abs(posy - youy);
+            int distX = System.Math.Abs(posx - youx);
+            int distY = System.Math.Abs(posy - youy);
             this.d = 0;
             if (role == ChipRole.Star
                 || role == ChipRole.Cross)
             {
-                this.cp = System.Math.Abs(cpc - cpe);
-                this.cx = (cpc > cpe) ? cpe : cpc;
+                this.cp = System.Math.Abs(distX - distY);
+                this.cx = (distX > distY) ? distY : distX;
             }
             else
             {
-                this.cp = cpc + cpe;
+                this.cp = distX + distY;
                 this.cx = 0;
-                this.d = (cpc > cpe) ? cpe : cpc;
+                this.d = (distX > distY) ? distY : distX;
             }
             this.cost = cost;
             switch (to)
