@@ -949,9 +949,9 @@ namespace WindowsApplication1
             do
             {
                 if (nx < x)         { nx++; }
-                else if (youX > x)  { nx--; }
-                if (youY < y)       { ny++; }
-                else if (youY > y)  { ny--; }
+                else if (nx > x)    { nx--; }
+                if (ny < y)         { ny++; }
+                else if (ny > y)    { ny--; }
 
                 bool acted = false;
                 //行動阻害の場合は先読みしない
