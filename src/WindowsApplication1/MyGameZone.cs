@@ -110,7 +110,7 @@ namespace WindowsApplication1
 
             nowFloor = 0;
 
-            changeButtonColor(new mapColor(0, 2, 4288671663, 4286570399, uint.MaxValue, 4278190080));          ///デフォルト値
+            changeButtonColor(new mapColor(0, 2, 0xFF9FEFAF, 0xFF7FDF9F, uint.MaxValue, 0xFF000000));          ///デフォルト値
 
             youX = 0;
             youY = 0;
