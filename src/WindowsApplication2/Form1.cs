@@ -194,14 +194,13 @@ namespace WindowsApplication2
             mapRule rule = new mapRule(info.Title, info.StartX, info.StartY, info.MaxFloor);
             foreach (chipInfo c in info.Chips)
             {
-                WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)c.Role;
                 if (c.Force)
                 {
-                    rule.addChip(new mapForcePos(c.Face, role, c.Intro, c.FPX, c.FPY, c.BeginFloor, c.EndFloor));
+                    rule.addChip(new mapForcePos(c.Face, c.Role, c.Intro, c.FPX, c.FPY, c.BeginFloor, c.EndFloor));
                 }
                 else
                 {
-                    rule.addChip(new mapLinear(c.Face, role, c.Intro, c.Per1, c.Per2, c.BeginFloor, c.EndFloor));
+                    rule.addChip(new mapLinear(c.Face, c.Role, c.Intro, c.Per1, c.Per2, c.BeginFloor, c.EndFloor));
                 }
             }
             foreach (colorInfo c in info.Colors)
@@ -231,14 +230,14 @@ namespace WindowsApplication2
         /// <summary>
         /// 拾った道具を持ち物に加える
         /// </summary>
-        private void gameZone_itemGet(WindowsApplication1.Code.ChipRole role)
+        private void gameZone_itemGet(ChipRole role)
         {
             itemList.Items.Add(role);
         }
 
         private void itemList_Format(object sender, ListControlConvertEventArgs e)
         {
-            e.Value = Chip.getItemName((WindowsApplication1.Code.ChipRole)e.ListItem);
+            e.Value = Chip.getItemName((ChipRole)e.ListItem);
         }
 
         /// <summary>
@@ -250,7 +249,7 @@ namespace WindowsApplication2
             itemIntroLabel.Text = "";
             if (itemList.SelectedIndex >= 0)
             {
-                WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)itemList.SelectedItem;
+                ChipRole role = (ChipRole)itemList.SelectedItem;
                 usage = Chip.getItemUsage(role);
                 itemIntroLabel.Text = Chip.getItemIntro(role);
             }
@@ -273,7 +272,7 @@ namespace WindowsApplication2
                 return;
             }
             int index = itemList.SelectedIndex;
-            WindowsApplication1.Code.ChipRole role = (WindowsApplication1.Code.ChipRole)itemList.Items[index];
+            ChipRole role = (ChipRole)itemList.Items[index];
             Point d = (Point)((Button)sender).Tag;
             itemList.Items.RemoveAt(index);
             itemList_SelectedIndexChanged(itemList, EventArgs.Empty);

@@ -1,37 +1,7 @@
-using System.Windows.Forms;
+using WindowsApplication1.Code;
 
 namespace WindowsApplication2
 {
-    public enum ChipRole
-    {
-        Empty,
-        Next,
-        Rock,
-        Metal,
-        Plus,
-        Cross,
-        Star,
-        Rockbreak,
-        Fire,
-        Ice,
-        Grass,
-        Arrow,
-        Warp,
-        Change,
-        Vacuum,
-        Burn,
-        Giga,
-        Beam,
-        Freeze,
-        Time,
-        Phone,
-        Mouse,
-        Hane,
-        Card,
-        Air,
-        Matsu
-    }
-    
     public class chipInfo
     {
         public string Face;
