@@ -36,12 +36,8 @@ namespace WindowsApplication2
 
         static AppInfo()
         {
-            Type type;
-            Assembly asm;
-
             // 現在のアプリケーションで使用されているアセンブリを取得する
-            type = typeof(Form1);
-            asm = type.Assembly;
+            Assembly asm = typeof(Form1).Assembly;
 
             // アセンブリのタイトルを取得する
             if (Attribute.IsDefined(asm, typeof(AssemblyTitleAttribute)))
