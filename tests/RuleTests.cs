@@ -1,4 +1,5 @@
 using System.Linq;
+using WindowsApplication1;
 using WindowsApplication1.Code;
 using Xunit;
 
@@ -9,13 +10,13 @@ public class RuleTests : GameTest
     {
         mapLinear rock = new mapLinear("＠", ChipRole.Rock, "", 1000, 3000, 2, 4);
         Assert.Equal(new[] { 0, 1000, 2000, 3000, 0 }, new[] { 1, 2, 3, 4, 5 }.Select(f => rock.getFrequency(f, 0, 0, 0)));
-        Assert.Equal(100000, new mapLinear("＠", ChipRole.Rock, "", 50000, 250000, 1, 2).getFrequency(2, 0, 0, 0));
+        Assert.Equal(MyGameZone.freq_max, new mapLinear("＠", ChipRole.Rock, "", 50000, 250000, 1, 2).getFrequency(2, 0, 0, 0));
     }
 
     [Fact]
     public void AForcedChipWinsOverRandomOnes()
     {
-        Start(5, new mapLinear("＠", ChipRole.Rock, "", 100000, 100000, 1, 99), At(ChipRole.Next, "階", 3, 3));
+        Start(5, new mapLinear("＠", ChipRole.Rock, "", MyGameZone.freq_max, MyGameZone.freq_max, 1, 99), At(ChipRole.Next, "階", 3, 3));
         Assert.Equal("階", Square(3, 3).Text);
         Assert.Equal("＠", Square(4, 4).Text);
         Assert.Equal("俺", Square(0, 0).Text);
